@@ -3,6 +3,8 @@ using Defective.JSON;
 using Platypus.Core;
 using UnityEngine;
 
+namespace Platypus.Core;
+
 [Serializable]
 public class DiffDict<T>
 {

@@ -1,4 +1,5 @@
 using Defective.JSON;
+using Platypus.Core;
 
 public class DiffDict
 {

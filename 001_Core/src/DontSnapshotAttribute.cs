@@ -1,5 +1,7 @@
 using System;
 
+namespace Platypus.Core;
+
 /// <summary>
 /// A marker with no members.
 /// </summary>

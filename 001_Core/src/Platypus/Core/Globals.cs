@@ -13,6 +13,8 @@ namespace Platypus.Core
     {
         public static string modProject;
 
+        public static string videoGameVersion = Torveria.BuildInfo.HashShort;
+
         public static string[] modAddons = new string[0];
 
         /// <summary>
