@@ -152,6 +152,12 @@ namespace Defective.JSON
             return true;
         }
 
+        private bool TryOr<T>(string name, Type? kind, Func<JSONObject, T> read, out T field, T fallback)
+        {
+            field = fallback;
+            return Try(name, kind, read, ref field);
+        }
+
         private static bool Report(bool found, string name, FieldNotFound fail)
         {
             if (!found)
@@ -175,58 +181,19 @@ namespace Defective.JSON
         public bool GetField(ref JSONObject field, string name, FieldNotFound fail = null) => Report(Try(name, null, j => j, ref field), name, fail);
         public bool GetField(ref Color field, string name, FieldNotFound fail = null) => Report(TryColor(name, ref field), name, fail);
 
-        public bool GetField(ref bool field, string name, bool fallback)
-        {
-            field = fallback;
-            return Try(name, Type.Bool, j => j.boolValue, ref field);
-        }
-
-        public bool GetField(out int field, string name, int fallback)
-        {
-            field = fallback;
-            return Try(name, Type.Number, j => j.intValue, ref field);
-        }
-
-        public bool GetField(ref long field, string name, long fallback)
-        {
-            field = fallback;
-            return Try(name, Type.Number, j => j.isInteger ? j.longValue : (long)j.numberValue, ref field);
-        }
-
-        public bool GetField(ref float field, string name, float fallback)
-        {
-            field = fallback;
-            return Try(name, Type.Number, j => j.floatValue, ref field);
-        }
-
-        public bool GetField(out string field, string name, string fallback)
-        {
-            field = fallback;
-            return Try(name, Type.String, j => j.stringValue, ref field);
-        }
-
-        public bool GetField(out JSONObject field, string name, JSONObject fallback)
-        {
-            field = fallback;
-            return Try(name, null, j => j, ref field);
-        }
+        public bool GetField(ref bool field, string name, bool fallback) => TryOr(name, Type.Bool, j => j.boolValue, out field, fallback);
+        public bool GetField(out int field, string name, int fallback) => TryOr(name, Type.Number, j => j.intValue, out field, fallback);
+        public bool GetField(ref long field, string name, long fallback) => TryOr(name, Type.Number, j => j.isInteger ? j.longValue : (long)j.numberValue, out field, fallback);
+        public bool GetField(ref float field, string name, float fallback) => TryOr(name, Type.Number, j => j.floatValue, out field, fallback);
+        public bool GetField(out string field, string name, string fallback) => TryOr(name, Type.String, j => j.stringValue, out field, fallback);
+        public bool GetField(out JSONObject field, string name, JSONObject fallback) => TryOr(name, null, j => j, out field, fallback);
+        public bool GetField(ref int[] field, string name, int[] fallback) => TryOr(name, Type.Array, j => j.list.Select(entry => entry?.intValue ?? 0).ToArray(), out field, fallback);
+        public bool GetField(ref string[] field, string name, string[] fallback) => TryOr(name, Type.Array, j => j.list.Select(entry => entry?.stringValue).ToArray(), out field, fallback);
 
         public bool GetField(ref Color field, string name, Color fallback)
         {
             field = fallback;
             return TryColor(name, ref field);
-        }
-
-        public bool GetField(ref int[] field, string name, int[] fallback)
-        {
-            field = fallback;
-            return Try(name, Type.Array, j => j.list.Select(entry => entry?.intValue ?? 0).ToArray(), ref field);
-        }
-
-        public bool GetField(ref string[] field, string name, string[] fallback)
-        {
-            field = fallback;
-            return Try(name, Type.Array, j => j.list.Select(entry => entry?.stringValue).ToArray(), ref field);
         }
 
         /// <summary>
