@@ -60,7 +60,7 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool genuineCheckAvailable => false;
         public static bool genuine => true;
-        public static string version => ProjectSettings.Read("ProjectSettings.asset")
+        public static string version { get; } = ProjectSettings.Read("ProjectSettings.asset")
             .Select(line => line.Trim()).Where(line => line.StartsWith("bundleVersion:"))
             .Select(line => line.Substring("bundleVersion:".Length).Trim()).FirstOrDefault() ?? "";
     }
