@@ -39,6 +39,7 @@ public class DefinitionTests
         Assert.Equal("gun", turret.entity);
         Assert.Equal(1.5f, turret.x);
         Assert.Equal(-2f, turret.y);
+        Assert.Empty(Assert.Single(new EntityData(new JSONObject("{\"damageEffects\": [{\"frame\": 1}]}")).damageEffects).shards);
     }
 
     [Fact]

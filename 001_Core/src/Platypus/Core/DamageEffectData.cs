@@ -63,9 +63,8 @@ namespace Platypus.Core
             data.GetField(ref parachuterX, "parachuterX");
             data.GetField(ref parachuterY, "parachuterY");
 
-            // Has no default: a damage effect without a "shards" array leaves this null and the
-            // count access below throws.
-            JSONObject shardDataJson = null;
+            // A damage effect without a "shards" array keeps this empty array and has no shards.
+            JSONObject shardDataJson = new JSONObject(JSONObject.Type.Array);
             data.GetField(ref shardDataJson, "shards");
 
             shards = new ShardData[shardDataJson.count];
