@@ -37,8 +37,9 @@ public class UtilTests
     }
 
     [Fact]
-    public void ScrollingSpeedReadsTheLayerTable()
+    public void ScrollingSpeedReadsTheLayerTableAndBossBonusesFallWithTime()
     {
+        Assert.Equal(Globals.bossKillBonusValues.OrderByDescending(value => value), Globals.bossKillBonusValues);
         Assert.Equal(4.3f, Globals.ScrollingSpeed(0), 3);
         Assert.Equal(1.6f, Globals.ScrollingSpeed(3), 3);
         Assert.Equal(0f, Globals.ScrollingSpeed(9));

@@ -105,7 +105,7 @@ namespace Platypus.Core
         /// <summary>
         /// This table has 15 entries. Any index read from it must stay within 0..14.
         /// </summary>
-        public static readonly int[] bossKillBonusValues = { 25000, 10000, 7500, 5000, 4000, 3500, 3000, 2500, 2000, 1500, 1200, 1000, 800, 268435956, 402653184 };
+        public static readonly int[] bossKillBonusValues = { 25000, 10000, 7500, 5000, 4000, 3500, 3000, 2500, 2000, 1500, 1200, 1000, 800, 500, 0 };
         public static int bossKillBonus = 0;
         public static int boxingGlovePointsEarned = 0;
 
