@@ -26,6 +26,7 @@ namespace Platypus.Core
         /// </summary>
         public LevelPanelData(JSONObject jnObject)
         {
+            this = default;
             jnObject.GetField(out title, "title", "Stage1.Title");
             jnObject.GetField(out subtitle, "subtitle", "Stage1.Subtitle");
             jnObject.GetField(out thumbnailSprite, "thumbnailSprite", "Scenery/Stage 1/thumbnail");

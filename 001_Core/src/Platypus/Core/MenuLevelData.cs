@@ -24,6 +24,7 @@ namespace Platypus.Core
         /// </summary>
         public MenuLevelData(JSONObject jnObject)
         {
+            this = default;
             jnObject.GetField(ref enabled, "enabled", true);
             jnObject.GetField(out level, "level", "");
             jnObject.GetField(out requireCompletedLevel, "requireCompletedLevel", "");

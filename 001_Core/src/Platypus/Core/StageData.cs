@@ -187,6 +187,7 @@ namespace Platypus.Core
         /// </summary>
         private StageData(LevelFileParser.Instruction[] instructions, Defective.JSON.JSONObject jnObject)
         {
+            this = default;
             jnObject.GetField(out name, "name", "");
             jnObject.GetField(ref hackStage3Clouds, "hackStage3Clouds", false);
             jnObject.GetField(ref enableWaterfalls, "enableWaterfalls", false);
