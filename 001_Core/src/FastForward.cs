@@ -6,11 +6,15 @@ public class FastForward
 	public static bool IsFastForwarding => Target != null;
 	
 	/// <summary>
-	/// A null id stops nothing and leaves the time scale as it is; only a non-null id speeds play
-	/// up.
+	/// A null id stops a running fast-forward and otherwise leaves the time scale as it is; only a
+	/// non-null id speeds play up.
 	/// </summary>
 	public static void FastForwardTo(string id)
 	{
+		if (id == null && IsFastForwarding)
+		{
+			Stop();
+		}
 		Target = id;
 
 		if (IsFastForwarding)

@@ -284,12 +284,12 @@ public static class GameUtils
 		    Debug.LogError("Trying to deserialize something that is not an object as a Dictionary<>, returning empty dict.");
 		    return dict;
 	    }
-	    if (!data["keys"].isArray)
+	    if (data["keys"]?.isArray != true)
 	    {
 		    Debug.LogError("Trying to deserialize something that is not an an object containing \"keys\" as a Dictionary<>, returning empty dict.");
 		    return dict;
 	    }
-	    if (!data["values"].isArray)
+	    if (data["values"]?.isArray != true)
 	    {
 		    Debug.LogError("Trying to deserialize something that is not an an object containing \"values\" as a Dictionary<>, returning empty dict");
 		    return dict;

@@ -47,7 +47,7 @@ public class TurretData
 			// The end bullets sit on the spread edges; a single bullet takes the midpoint, which
 			// is angleOffset.
 			float subAngle = effectiveBulletCount == 1 ? 0.5f : i / (effectiveBulletCount - 1.0f);
-			if (bulletSpreadAngle == 360f)
+			if (bulletSpreadAngle == 360f && effectiveBulletCount != 1)
 			{
 				// For a full circle the last bullet would repeat the first, so the step is i/count
 				// instead: 4 bullets over 360 go to -180, -90, 0 and 90 before the offset.
