@@ -227,7 +227,7 @@ public static class GameUtils
 
     public static JSONObject SerializeArray<T>(T[] values, Func<T, JSONObject> jsonCast)
     {
-	    JSONObject jsonObject = new JSONObject(JSONObject.Type.ARRAY);
+	    JSONObject jsonObject = new JSONObject(JSONObject.Type.Array);
 	    foreach (T item in values)
 	    {
 		    // A null item becomes a JSON null entry, so the array length is kept.
@@ -264,8 +264,8 @@ public static class GameUtils
     {
 	    JSONObject jsonObject = new JSONObject();
 	    // Keys and values are stored as parallel arrays, so keys need not be strings.
-	    JSONObject keyArray = new JSONObject(JSONObject.Type.ARRAY);
-	    JSONObject valueArray = new JSONObject(JSONObject.Type.ARRAY);
+	    JSONObject keyArray = new JSONObject(JSONObject.Type.Array);
+	    JSONObject valueArray = new JSONObject(JSONObject.Type.Array);
 	    foreach (var pair in dict)
 	    {
 		    keyArray.Add(jsonCastKey(pair.Key));

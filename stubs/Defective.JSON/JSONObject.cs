@@ -12,7 +12,7 @@ namespace Defective.JSON
 {
     public class JSONObject
     {
-        public enum Type { Null, String, Number, Object, Array, Bool, ARRAY = Array }
+        public enum Type { Null, String, Number, Object, Array, Bool }
 
         public delegate void FieldNotFound(string name);
 

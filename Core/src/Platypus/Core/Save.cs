@@ -249,7 +249,7 @@ namespace Platypus.Core
             JSONObject data;
             var json = Store.GetString("HighScores", "");
             if (json == "")
-                data = new JSONObject(JSONObject.Type.ARRAY);
+                data = new JSONObject(JSONObject.Type.Array);
             else
                 data = new JSONObject(json);
             if (data.count == 0)
@@ -264,7 +264,7 @@ namespace Platypus.Core
         /// </summary>
         public static void SaveScore(ScoreData newScore)
         {
-            JSONObject json = new JSONObject(JSONObject.Type.ARRAY);
+            JSONObject json = new JSONObject(JSONObject.Type.Array);
             foreach (var scoreData in LoadScores())
                 json.Add(scoreData.ToJSON());
             json.Add(newScore.ToJSON());
