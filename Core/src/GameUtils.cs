@@ -89,26 +89,26 @@ public static class GameUtils
 
 
 	/// <summary>
-	/// Integer degree versions; 0.0174533 is pi/180, so Cost(90) is about 0.
+	/// Integer degree versions: Cost(90) is about 0.
 	/// </summary>
 	public static float Cost(int a)
 	{
-		return Mathf.Cos(a * 0.01745329238474369f); // Convert to radians
+		return Mathf.Cos(a * Mathf.Deg2Rad);
 	}
 	
 	public static float Sint(int a)
 	{
-		return Mathf.Sin(a * 0.01745329238474369f); // Convert to radians
+		return Mathf.Sin(a * Mathf.Deg2Rad);
 	}
 
 	public static float Cos(float a)
 	{
-		return Mathf.Cos(a * 0.01745329238474369f); // Convert to radians
+		return Mathf.Cos(a * Mathf.Deg2Rad);
 	}
 	
 	public static float Sin(float a)
 	{
-		return Mathf.Sin(a * 0.01745329238474369f); // Convert to radians
+		return Mathf.Sin(a * Mathf.Deg2Rad);
 	}
 	
 	/// <summary>

@@ -7,6 +7,7 @@ namespace UnityEngine
 {
     public static class Mathf
     {
+        public const float Deg2Rad = (float)Math.PI / 180f;
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
         public static float Cos(float f) => MathF.Cos(f);
