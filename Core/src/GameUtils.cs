@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using Defective.JSON;
 using System.IO;
-using System.Linq;
 using Platypus.Core;
 using UnityEngine;
-using Object = System.Object;
-using Random = UnityEngine.Random;
 
 public static class GameUtils
 {
@@ -257,7 +254,7 @@ public static class GameUtils
 		    arr[i] = entries[i] == null ? default(T) : jsonCast(entries[i]);
 	    }
 	    
-	    return arr.ToArray();
+	    return arr;
 	}
 
     public static JSONObject SerializeDictionary<TKey, TValue>(Dictionary<TKey, TValue> dict, Func<TKey, JSONObject> jsonCastKey, Func<TValue, JSONObject> jsonCastValue)
