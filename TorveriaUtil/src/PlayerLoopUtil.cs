@@ -14,7 +14,7 @@ namespace Torveria.Util
             var playerLoop = PlayerLoop.GetCurrentPlayerLoop();
             // A fresh root copies the current root's fields; only its child list is replaced
             // below.
-            var l2 = new PlayerLoopSystem {
+            var newPlayerLoop = new PlayerLoopSystem {
                 loopConditionFunction = playerLoop.loopConditionFunction,
                 type = playerLoop.type,
                 updateDelegate = playerLoop.updateDelegate,
@@ -34,14 +34,14 @@ namespace Torveria.Util
                 }
                 subSystemList.Add(system);
             }
-            l2.subSystemList = subSystemList.ToArray();
-            PlayerLoop.SetPlayerLoop(l2);
+            newPlayerLoop.subSystemList = subSystemList.ToArray();
+            PlayerLoop.SetPlayerLoop(newPlayerLoop);
         }
         
         public static void AppendSystem<T>(Type placeAfterSystem, PlayerLoopSystem.UpdateFunction updateDelegate)
         {
             var playerLoop = PlayerLoop.GetCurrentPlayerLoop();
-            var l2 = new PlayerLoopSystem {
+            var newPlayerLoop = new PlayerLoopSystem {
                 loopConditionFunction = playerLoop.loopConditionFunction,
                 type = playerLoop.type,
                 updateDelegate = playerLoop.updateDelegate,
@@ -59,14 +59,14 @@ namespace Torveria.Util
                     subSystemList.Add(new PlayerLoopSystem { type = typeof(T), updateDelegate = updateDelegate });
                 }
             }
-            l2.subSystemList = subSystemList.ToArray();
-            PlayerLoop.SetPlayerLoop(l2);
+            newPlayerLoop.subSystemList = subSystemList.ToArray();
+            PlayerLoop.SetPlayerLoop(newPlayerLoop);
         }
 
         public static void RemoveSystem<T>()
         {
             var playerLoop = PlayerLoop.GetCurrentPlayerLoop();
-            var l2 = new PlayerLoopSystem {
+            var newPlayerLoop = new PlayerLoopSystem {
                 loopConditionFunction = playerLoop.loopConditionFunction,
                 type = playerLoop.type,
                 updateDelegate = playerLoop.updateDelegate,
@@ -83,8 +83,8 @@ namespace Torveria.Util
                     subSystemList.Add(system);
                 }
             }
-            l2.subSystemList = subSystemList.ToArray();
-            PlayerLoop.SetPlayerLoop(l2);
+            newPlayerLoop.subSystemList = subSystemList.ToArray();
+            PlayerLoop.SetPlayerLoop(newPlayerLoop);
         }
     }
 }

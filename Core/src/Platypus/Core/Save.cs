@@ -381,8 +381,7 @@ namespace Platypus.Core
 
         public static string GetSnapshot(string name)
         {
-            string r = Store.GetString(name, "");
-            return r;
+            return Store.GetString(name, "");
         }
 
         /// <summary>
@@ -452,9 +451,9 @@ namespace Platypus.Core
         /// <summary>
         /// Stores the selected player skin
         /// </summary>
-        public static void StorePlayerSkinSelection(string mod, int playerIndex, string ship)
+        public static void StorePlayerSkinSelection(string mod, int playerIndex, string skin)
         {
-            Store.SetString(String.Format("reclayedSkinSelection_{0}_{1}", mod, playerIndex), ship);
+            Store.SetString(String.Format("reclayedSkinSelection_{0}_{1}", mod, playerIndex), skin);
         }
         #endregion
 
