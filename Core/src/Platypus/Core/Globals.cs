@@ -21,8 +21,8 @@ namespace Platypus.Core
         /// Difficulty is the live setting. ResetAll copies it into startingDifficulty, so
         /// startingDifficulty records what the run began on even if Difficulty changes later.
         /// </summary>
-        public static Platypus.Core.GameDifficulty Difficulty = Platypus.Core.GameDifficulty.Hard;
-        public static Platypus.Core.GameDifficulty startingDifficulty = Platypus.Core.GameDifficulty.Hard;
+        public static GameDifficulty Difficulty = GameDifficulty.Hard;
+        public static GameDifficulty startingDifficulty = GameDifficulty.Hard;
         public static string currentLevel = "";
         public static int currentArea = 1;
         public static string targetCheckpoint = string.Empty;
@@ -54,7 +54,7 @@ namespace Platypus.Core
         public static Dictionary<int, int> playerLives = new Dictionary<int, int>() { };
         public static Dictionary<int, bool> playerCreditStatus = new Dictionary<int, bool>() { };
         public static Dictionary<int, bool> playerActiveEver = new Dictionary<int, bool>() { };
-        [Platypus.Core.DontSnapshot]
+        [DontSnapshot]
         public static Dictionary<int, Guid> playerControllerPriority = new Dictionary<int, Guid>() { };
         public static bool shipsSelected = false;
         public static string forceShipChoice = "";
@@ -74,11 +74,11 @@ namespace Platypus.Core
         public static Dictionary<int, int> shields = new Dictionary<int, int>() { };
         public static Dictionary<int, bool> doublers = new Dictionary<int, bool>() { };
         public static Dictionary<int, int> bonusCounter = new Dictionary<int, int>() { };
-        [Platypus.Core.DontSnapshot]
+        [DontSnapshot]
         public static Dictionary<int, int> bonusRewardScore = new Dictionary<int, int>() { };
-        [Platypus.Core.DontSnapshot]
+        [DontSnapshot]
         public static Dictionary<int, string> bonusRewardStar = new Dictionary<int, string>() { };
-        [Platypus.Core.DontSnapshot]
+        [DontSnapshot]
         public static Dictionary<int, FruitSetData[]> fruitSets = new Dictionary<int, FruitSetData[]>() { };
         public static Dictionary<int, bool> waterfaller = new Dictionary<int, bool>() { };
         public static Dictionary<int, bool> hillpop = new Dictionary<int, bool>() { };
@@ -156,7 +156,7 @@ namespace Platypus.Core
 
         public const int DefaultTimeCheatIndex = 4;
 
-        [Platypus.Core.DontSnapshot]
+        [DontSnapshot]
         public static int currentTimeCheatIndex = DefaultTimeCheatIndex;
 
         /// <summary>
@@ -186,10 +186,10 @@ namespace Platypus.Core
         public static float[] horizonLevels = new float[9];
         public static float[] layerReflections = new float[9];
 
-        [Platypus.Core.DontSnapshot]
-        public static Platypus.Core.DiffDict<int> firingChanceSaucer = new Platypus.Core.DiffDict<int>(0, 0, 0, 0, 0);
-        [Platypus.Core.DontSnapshot]
-        public static Platypus.Core.DiffDict<int> firingChanceRandomFishFighter = new Platypus.Core.DiffDict<int>(0, 0, 0, 0, 0);
+        [DontSnapshot]
+        public static DiffDict<int> firingChanceSaucer = new DiffDict<int>(0, 0, 0, 0, 0);
+        [DontSnapshot]
+        public static DiffDict<int> firingChanceRandomFishFighter = new DiffDict<int>(0, 0, 0, 0, 0);
 
         public static float skyDayAmount = 0.0f;
 
@@ -236,7 +236,7 @@ namespace Platypus.Core
         /// </summary>
         public static float ScrollingSpeed(int layer)
         {
-            return Platypus.Core.Globals.layerScrollingSpeedValues[layer];
+            return layerScrollingSpeedValues[layer];
         }
 
         public static float backgroundSpeedMultiplier;

@@ -185,7 +185,7 @@ namespace Platypus.Core
         /// Every metadata field is optional, so a metadata object with nothing in it still gives a
         /// complete stage with default values.
         /// </summary>
-        private StageData(LevelFileParser.Instruction[] instructions, Defective.JSON.JSONObject jnObject)
+        private StageData(LevelFileParser.Instruction[] instructions, JSONObject jnObject)
         {
             this = default;
             jnObject.GetField(out name, "name", "");
